@@ -82,10 +82,12 @@ public class TouchSteering : MonoBehaviour {
             // Solving issue of jumping around 0 degree
             if (Mathf.Abs(B-previousAngle) > 300)
             {
-                // Crossing 0 from 359 to 1 gives -358; adding 360 yields +2. A jump the other way
-                // is dropped.
+                // Crossing 0 from 359 to 1 gives -358; adding 360 yields +2. From 1 to 359 it gives
+                // +358; taking 360 yields -2.
                 if (B-previousAngle < 0)
                     angleSum += 360 + B-previousAngle;
+                else
+                    angleSum += B-previousAngle - 360;
             }
             else
                 angleSum += B-previousAngle;

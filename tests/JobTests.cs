@@ -21,6 +21,15 @@ public class JobTests
 		return level;
 	}
 
+	static void wheelThrough(params float[] angles)
+	{
+		foreach (var angle in angles)
+		{
+			Input.touches = new[] { Level.onWheel(angle) };
+			Level.frames(1);
+		}
+	}
+
 	static void park(Level level)
 	{
 		level.parking.OnTriggerEnter(level.parkingTrigger);
@@ -40,5 +49,15 @@ public class JobTests
 		Assert.Equal(1, PlayerPrefs.GetInt("level2"));
 		Assert.Equal(5, PlayerPrefs.GetInt("level1_time"));
 		Assert.Equal("Best time: 5 sec", level.bestTime.text);
+	}
+
+	[Fact]
+	public void theWheelFollowsAFingerAcrossTheTopBothWays()
+	{
+		var level = start();
+		wheelThrough(340, 350, 0, 10, 20);
+		Assert.Equal(-40, level.wheel.transform.eulerAngles.z, 3);
+		wheelThrough(10, 0, 350, 340, 330);
+		Assert.Equal(10, level.wheel.transform.eulerAngles.z, 3);
 	}
 }
