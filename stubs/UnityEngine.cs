@@ -14,7 +14,7 @@ namespace UnityEngine
 	{
 		internal static List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
 		static List<(IEnumerator routine, double due)> coroutines = new List<(IEnumerator, double)>();
-		static double time;
+		internal static double time;
 
 		public static void RunFrame(float step)
 		{
@@ -137,10 +137,10 @@ namespace UnityEngine
 		/// <summary>Each frame, calls the method once for every repeat that has fallen due since the last.</summary>
 		IEnumerator repeat(MethodInfo method, float time, float repeatRate)
 		{
-			var due = Time.timeSinceLevelLoad + (double)time;
+			var due = Engine.time + time;
 			while (true)
 			{
-				for (; due <= Time.timeSinceLevelLoad + 1e-6; due += repeatRate)
+				for (; due <= Engine.time + 1e-6; due += repeatRate)
 					method.Invoke(this, null);
 				yield return null;
 			}
