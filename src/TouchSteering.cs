@@ -158,12 +158,12 @@ public class TouchSteering : MonoBehaviour {
         
         
  		
- 		// Casts from the given position, so any physics hit counts as a wheel touch; with no
- 		// touches it returns false.
+ 		// Casts from the given position; only a hit on the wheel itself counts. With no touches it
+ 		// returns false.
  		Ray ray = camToUse.ScreenPointToRay(position);
       RaycastHit hit;
  
-    if(Physics.Raycast (ray, out hit))
+    if(Physics.Raycast (ray, out hit) && hit.collider.gameObject.name == gameObject.name)
         return true;
     
     
