@@ -214,8 +214,9 @@ public void fireFailed () {
 
 
  /// <summary>
- /// Waits, then toggles timeScale; isPause drops calls made while one is already running, so a
- /// pause during the animation is lost.
+ /// Waits, then toggles timeScale, but freezes it only while the audio is still paused, so a
+ /// resume pressed during the animation keeps the game running; isPause drops calls made while
+ /// one is already running.
  /// </summary>
  private IEnumerator waitTime (float time, bool failed, bool finished){
  		    if(!isPause)
@@ -224,7 +225,7 @@ public void fireFailed () {
              yield return new WaitForSeconds(time);
              if (Time.timeScale == 0)
              	Time.timeScale =1;
-             else
+             else if (AudioListener.pause)
 				 Time.timeScale =0;
 				 
 				 if (failed){

@@ -156,6 +156,8 @@ public class JobTests
 		Assert.Equal(30, level.cab.transform.eulerAngles.x, 3);
 		Assert.Equal(4, level.cab.transform.eulerAngles.y, 3);
 		Assert.Equal(6, Vector3.Distance(level.cab.transform.position, level.car.transform.position), 3);
+		drag(0, 0, 10, 0);
+		Assert.Equal(8, level.cab.transform.eulerAngles.y, 3);
 		drag(400, 400, 0, -500);
 		Assert.Equal(90, level.cab.transform.eulerAngles.x, 3);
 	}
@@ -221,6 +223,11 @@ public class JobTests
 		Assert.Equal(1, Time.timeScale);
 		Assert.False(AudioListener.pause);
 		Assert.True(level.pauseButton.interactable);
+		level.control.pauseBtn();
+		Level.frames(5);
+		level.control.pauseResumeBtn();
+		Level.frames(10);
+		Assert.Equal(1, Time.timeScale);
 	}
 
 	[Fact]
