@@ -44,29 +44,29 @@ public class cabCam : MonoBehaviour {
 	
     public void Update () {
 		
-	var test = 	transform.TransformDirection(Vector3.up);
-	var test2 = target.transform.TransformDirection (Vector3.up);
+	var cameraUp = 	transform.TransformDirection(Vector3.up);
+	var targetUp = target.transform.TransformDirection (Vector3.up);
 	
 	
 		
 		// When the camera's up points against the target's up, horizontal drag is inverted so the
 		// orbit still follows the finger.
-		if (Vector3.Dot(test, test2) < 0)
+		if (Vector3.Dot(cameraUp, targetUp) < 0)
 		xsign = -1;
 		else
 		xsign = 1;
 		
 
-		foreach(Touch ue in Input.touches)
+		foreach(Touch touch in Input.touches)
 	{
-		mobileTouch = ue;
+		mobileTouch = touch;
 		
 		
 				// If a finger is touching the screen and not over a user interface object, rotate the camera
-		if (ue.phase == TouchPhase.Moved && !guiHit() && Time.timeScale == 1)
+		if (touch.phase == TouchPhase.Moved && !guiHit() && Time.timeScale == 1)
 			
 		{
-			var delta = FixedTouchDelta(ue);
+			var delta = FixedTouchDelta(touch);
 			
             // The 0.02 factor scales pixels to degrees; with xSpeed 20 a 10-pixel drag turns 4
             // degrees.

@@ -43,28 +43,28 @@ public class cameraRotation : MonoBehaviour {
 	
     public void Update () {
 		
-	var test = 	transform.TransformDirection(Vector3.up);
-	var test2 = target.transform.TransformDirection (Vector3.up);
+	var cameraUp = 	transform.TransformDirection(Vector3.up);
+	var targetUp = target.transform.TransformDirection (Vector3.up);
 	
 	
 		
 		// Inverts horizontal drag when the camera is upside down relative to the target.
-		if (Vector3.Dot(test, test2) < 0)
+		if (Vector3.Dot(cameraUp, targetUp) < 0)
 		xsign = -1;
 		else
 		xsign = 1;
 		
 
-		foreach(Touch ue in Input.touches)
+		foreach(Touch touch in Input.touches)
 	{
-		mobileTouch = ue;
+		mobileTouch = touch;
 		
 		
 				// If a finger is touching the screen and not over a user interface object, rotate the camera
-		if (ue.phase == TouchPhase.Moved && !guiHit() && Time.timeScale == 1)
+		if (touch.phase == TouchPhase.Moved && !guiHit() && Time.timeScale == 1)
 			
 		{
-			var delta = FixedTouchDelta(ue);
+			var delta = FixedTouchDelta(touch);
 			
             // 0.02 converts pixels to degrees; a 10-pixel drag with speed 20 turns 4 degrees.
             x += xsign * delta.x * xSpeed * 0.02f;
