@@ -7,17 +7,17 @@ public class TouchInfos{
 	public RaycastHit hitInfo;
 	public Touch touchInfo;
 	
-	public TouchInfos(bool b, RaycastHit h, Touch t)
+	public TouchInfos(bool touched, RaycastHit hit, Touch touch)
 	
 	{
-		isTouched = b;
-		hitInfo = h;
-		touchInfo = t;
+		isTouched = touched;
+		hitInfo = hit;
+		touchInfo = touch;
 }	
 	
-	public TouchInfos(bool  b)
+	public TouchInfos(bool  touched)
 	{
-		isTouched = b;
+		isTouched = touched;
 	
 	}
 
@@ -76,26 +76,26 @@ public class TouchSteering : MonoBehaviour {
         }
         else
         {
-            var A = Mathf.Atan2(hitInfo.point.x - myTransform.position.x, hitInfo.point.y - myTransform.position.y) * Mathf.Rad2Deg;
-            var B = (360 + A) % 360;        
+            var angle = Mathf.Atan2(hitInfo.point.x - myTransform.position.x, hitInfo.point.y - myTransform.position.y) * Mathf.Rad2Deg;
+            var currentAngle = (360 + angle) % 360;        
             
             // Solving issue of jumping around 0 degree
-            if (Mathf.Abs(B-previousAngle) > 300)
+            if (Mathf.Abs(currentAngle-previousAngle) > 300)
             {
                 // Crossing 0 from 359 to 1 gives -358; adding 360 yields +2. From 1 to 359 it gives
                 // +358; taking 360 yields -2.
-                if (B-previousAngle < 0)
-                    angleSum += 360 + B-previousAngle;
+                if (currentAngle-previousAngle < 0)
+                    angleSum += 360 + currentAngle-previousAngle;
                 else
-                    angleSum += B-previousAngle - 360;
+                    angleSum += currentAngle-previousAngle - 360;
             }
             else
-                angleSum += B-previousAngle;
+                angleSum += currentAngle-previousAngle;
             
             // Limits the wheel to one full turn either way.
             angleSum = Mathf.Clamp(angleSum, -MAX_ROTATION, MAX_ROTATION);
             
-            previousAngle = B;
+            previousAngle = currentAngle;
         }
       }
     }
@@ -136,17 +136,14 @@ public class TouchSteering : MonoBehaviour {
         
         {
         
-		          var tempInfosOut  =  new TouchInfos(true, hit, t);
-        
-          return tempInfosOut;
+          return new TouchInfos(true, hit, t);
         }
         
     }
  
     }
     
-   TouchInfos tempInfos = new TouchInfos(false);
-    return  tempInfos;
+    return new TouchInfos(false);
     }
  
  
